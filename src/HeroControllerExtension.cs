@@ -42,7 +42,7 @@ public class HeroControllerExtension : MonoBehaviour
 
     public void ApplyDamage(float damage)
     {
-        if(!GameConstants.levelFailed || !GameConstants.levelComplete)
+        if(!GameConstants.levelFailed && !GameConstants.levelComplete)
         {
             // Health is clamped at zero, so listeners receive a normalized value in the 0..1
             // range.

@@ -145,6 +145,7 @@ public class ZeeAnimatorHandler : MonoBehaviour {
     /// </summary>
     /// <param name="currentShields">Current number of shields available</param>
     public void UpdateShieldHeader (int currentShields) {
+        _shieldText.text = currentShields.ToString ();
     }
 
     /// <summary>
