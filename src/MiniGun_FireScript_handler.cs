@@ -121,7 +121,7 @@ public class MiniGun_FireScript_Handler : MonoBehaviour {
 	                    greenCrossHair.SetActive(false);
 	                    redCrossHair.SetActive(true);
 	                    fireBarrel_Rotation();
-	                    // once lets only one shell-spawn chain run; the reset branch clears it.
+	                    // once lets only one shell-spawn chain run; the reset branch and the chain's end clear it.
 	                    if (!once)
 	                    {
 	                    	once = true;
@@ -175,7 +175,7 @@ public class MiniGun_FireScript_Handler : MonoBehaviour {
     }
     /// <summary>
     /// Spawns a shell every 0.1s while firing; the chain stops on the first tick where firing is
-    /// false.
+    /// false and lets the next locked frame start a new one.
     /// </summary>
     IEnumerator spawnEmptyBullets()
     {
@@ -184,6 +184,10 @@ public class MiniGun_FireScript_Handler : MonoBehaviour {
         {
             GameObject temp = (GameObject)Instantiate(emptyshells, emptyShellSpawn_location.transform.position, emptyShellSpawn_location.transform.rotation);     
             StartCoroutine("spawnEmptyBullets");
+        }
+        else
+        {
+            once = false;
         }
         
     }

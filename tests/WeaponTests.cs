@@ -157,6 +157,23 @@ public class WeaponTests : GameTest
         Assert.True(g.scanner.activeSelf);
     }
 
+    [Fact] public void MiniGunShellsFollowTheFireButtonWhileLocked()
+    {
+        var g = MiniGun();
+        g.fireButton_State(false);
+        Host.StepFor(0.75f);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Shell"));
+        g.fireButton_State(true);
+        Host.StepFor(0.5f);
+        var shells = GameObject.FindGameObjectsWithTag("Shell").Length;
+        Assert.True(shells >= 3);
+        g.fireButton_State(false);
+        Host.StepFor(0.3f);
+        g.fireButton_State(true);
+        Host.StepFor(0.5f);
+        Assert.True(GameObject.FindGameObjectsWithTag("Shell").Length >= shells + 3);
+    }
+
     [Fact] public void ShieldThrowFiresRocketThenIdles()
     {
         PlayerPrefs.SetInt("AvailableShields", 3);
