@@ -109,10 +109,8 @@ public class HomingMissile_Launcher : MonoBehaviour
         
         if (col.transform.CompareTag("Enemy"))
         {
-            // The effects go to closestTarget while damage goes to the enemy actually hit, which
-            // can be a different object.
-            closestTarget.GetComponent<AddForceEnemy>().isForce = true;
-            closestTarget.transform.GetChild(7).gameObject.SetActive(true);
+            col.transform.GetComponent<AddForceEnemy>().isForce = true;
+            col.transform.GetChild(7).gameObject.SetActive(true);
             ApplyDamage(col.transform.gameObject);
             CreateExplosion();
         }

@@ -143,7 +143,7 @@ public class MiniGun_FireScript_Handler : MonoBehaviour {
 	                    {
 	                        onceAgain = true;
 	                       
-	                        StartCoroutine(scanTarget());
+	                        StartCoroutine("scanTarget");
 	                    }
 	                   
 	                }
@@ -155,6 +155,7 @@ public class MiniGun_FireScript_Handler : MonoBehaviour {
                 
                 // reset miniGun
                 isTargetLocked = false;
+                StopCoroutine("scanTarget");
                 scanner.SetActive(false);
                 targetLocked.SetActive(false);
                 onceAgain = false;

@@ -101,6 +101,7 @@ public class WeaponTests : GameTest
         for (int i = 0; i < 8; i++) Obj("Part", i < 7, enemy.transform);
         enemy.AddComponent<AddForceEnemy>();
         enemy.AddComponent<SphereCollider>().transform.position = new Vector3(0, 0, 5);
+        Obj(tag: "Enemy").transform.position = new Vector3(2, 0, 0);
         GameObject struck = null;
         HomingMissile_Launcher.RocketFired += (e, r) => struck = e;
         Launcher(0.5f).rocketLauncher_Clicked();
@@ -145,6 +146,10 @@ public class WeaponTests : GameTest
     [Fact] public void MiniGunScansThenLocksResetsAimedAway()
     {
         var g = MiniGun();
+        Host.StepFor(0.3f);
+        aim.tag = "Wall";
+        Host.Step(0.05f);
+        aim.tag = "Enemy";
         Host.StepFor(0.5f);
         Assert.False(g.targetLocked.activeSelf || g.redCrossHair.activeSelf || shots.Count > 0);
         Host.StepFor(0.1f);

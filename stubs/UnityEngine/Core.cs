@@ -142,8 +142,14 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.Run(this, routine);
 
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)Host.Method(GetType(), methodName).Invoke(this, null));
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var c = StartCoroutine((IEnumerator)Host.Method(GetType(), methodName).Invoke(this, null));
+            if (c != null) c.method = methodName;
+            return c;
+        }
+
+        public void StopCoroutine(string methodName) => Host.StopAll(this, methodName);
 
         internal override Component CopyTo(GameObject owner)
         {
@@ -157,6 +163,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string method;
         internal int frame;
         internal double resumeAt;
         internal bool done;
@@ -327,9 +334,9 @@ namespace UnityEngine
             c.resumeAt = Time.now + (c.routine.Current is WaitForSeconds wait ? wait.seconds : 0);
         }
 
-        static void StopAll(MonoBehaviour owner)
+        internal static void StopAll(MonoBehaviour owner, string method = null)
         {
-            foreach (var c in routines.Where(r => ReferenceEquals(r.owner, owner)).ToList()) { c.done = true; routines.Remove(c); }
+            foreach (var c in routines.Where(r => ReferenceEquals(r.owner, owner) && (method == null || r.method == method)).ToList()) { c.done = true; routines.Remove(c); }
         }
 
         static void Kill(Object obj)
