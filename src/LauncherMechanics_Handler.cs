@@ -41,7 +41,7 @@ public class LauncherMechanics_Handler : MonoBehaviour {
         // A zero wait still defers the spawn to the next frame, after the fire sound has been
         // started.
         yield return new WaitForSeconds(0f);
-        GameObject temp = (GameObject)Instantiate(rocket, rocketSpawn_Point.transform.position, rocket.transform.rotation);
+        Instantiate(rocket, rocketSpawn_Point.transform.position, rocket.transform.rotation);
         
     }
     /// <summary>
@@ -53,7 +53,7 @@ public class LauncherMechanics_Handler : MonoBehaviour {
         Debug.Log("fire ball");
         SoundManager.instance.SetRocketFiredSound(true);
         rocketSpawn_Point.transform.position = new Vector3(captain.transform.position.x + 1f, captain.transform.position.y + 1f, captain.transform.position.z);
-        GameObject temp = (GameObject)Instantiate(rocket, rocketSpawn_Point.transform.position, rocket.transform.rotation);        
+        Instantiate(rocket, rocketSpawn_Point.transform.position, rocket.transform.rotation);
     }
 
 }

@@ -58,8 +58,7 @@ public class LevelHandler : MonoBehaviour {
         
         else
         {
-            string lvl = currentLevel.ToString();
-            ConsoliPELDERIXUtills.logScreen(ConsoliAds.Instance.productName + "Level " + lvl + " Started.");
+            ConsoliPELDERIXUtills.logScreen(ConsoliAds.Instance.productName + "Level " + currentLevel + " Started.");
         }
 
         // Child index equals the level number, so child 0 is never picked by a level from 1 upward

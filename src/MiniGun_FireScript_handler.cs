@@ -44,7 +44,6 @@ public class MiniGun_FireScript_Handler : MonoBehaviour {
     {
         
         pst = bulletTracer.GetComponent<ParticleSystem>();
-        ParticleSystem.EmissionModule em = pst.emission;
     }
 
     public GameObject scanner;
@@ -183,7 +182,7 @@ public class MiniGun_FireScript_Handler : MonoBehaviour {
         yield return new WaitForSeconds(0.1f);
         if (firing)
         {
-            GameObject temp = (GameObject)Instantiate(emptyshells, emptyShellSpawn_location.transform.position, emptyShellSpawn_location.transform.rotation);     
+            Instantiate(emptyshells, emptyShellSpawn_location.transform.position, emptyShellSpawn_location.transform.rotation);
             StartCoroutine("spawnEmptyBullets");
         }
         else
