@@ -19,7 +19,7 @@ public class HomingMissile_Launcher : MonoBehaviour
     public GameObject target;
     public GameObject newSpawn;
 
-    private GameObject temp;
+    private GameObject closestEnemy;
     public GameObject[] enemiesInScene;
     public float velocity;
     private Vector3 vDirection;
@@ -96,11 +96,11 @@ public class HomingMissile_Launcher : MonoBehaviour
             float distance = displacement.sqrMagnitude;
             if (distance < closestDistance)
             {
-                temp = enemiesInScene[i];
+                closestEnemy = enemiesInScene[i];
                 closestDistance = distance;
             }
         }
-        return temp;
+        return closestEnemy;
     }
 
     private void OnCollisionEnter(Collision col)

@@ -192,8 +192,8 @@ public class MiniGun_FireScript_Handler : MonoBehaviour {
         
     }
 
-	public void fireButton_State(bool temp){
-		gunStartFiring = temp;
+	public void fireButton_State(bool isPressed){
+		gunStartFiring = isPressed;
 	}
 
     /// <summary>
